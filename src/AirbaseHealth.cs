@@ -41,7 +41,8 @@ public class AirbaseHealth : MonoBehaviour
                 Gameplay_Script_Handler.gsh.currentTarget += 1;
             }
 
-            val = Gameplay_Script_Handler.gsh.currentTarget / Gameplay_Script_Handler.gsh.levels[Gameplay_Script_Handler.gsh.selectedLevel_Prefs].targetCounts;
+            // The base's remaining share: 1 less the share of the target count already hit.
+            val = 1 - Gameplay_Script_Handler.gsh.currentTarget / Gameplay_Script_Handler.gsh.levels[Gameplay_Script_Handler.gsh.selectedLevel_Prefs].targetCounts;
 
             // Smokes switch on in order, at most one per hit, and index stops at 3, so smokes
             // needs at least three entries.

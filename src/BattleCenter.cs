@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the player as the level's main target.
+/// </summary>
+public class BattleCenter : MonoBehaviour
+{
+}
