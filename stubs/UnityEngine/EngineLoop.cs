@@ -104,7 +104,7 @@ namespace UnityEngine
             frame++;
             float delta = Time.timeScale / 60f;
             scaledTime += delta;
-            foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.isOn && !b.started))
+            foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(s => s.isOn && !s.started))
             {
                 b.started = true;
                 Call(b, "Start");
