@@ -54,8 +54,9 @@ public class SoundManager_Script : MonoBehaviour
 
     public void levelFail_Or_CompleteSound(AudioClip clip)
     {
-        GetComponent<AudioSource>().clip = clip;
-        GetComponent<AudioSource>().Play();
+        AudioSource effects = GetComponent<AudioSource>();
+        effects.clip = clip;
+        effects.Play();
     }
 
     public void Stop_levelFail_Or_CompleteSound()

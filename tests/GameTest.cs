@@ -65,6 +65,13 @@ public abstract class GameTest
         }
     }
 
+    // Flies level 1 at the engine's 50 m/s into the ocean, above the crash limit.
+    protected static void CrashAtFifty()
+    {
+        Play(1);
+        Run("press startEngine", "wait 3", "hit Jet0 Ocean");
+    }
+
     // Sinks both battleships of level 2 and waits out the slow-motion ending.
     protected static void WinLevelTwo()
     {

@@ -235,8 +235,7 @@ public class JobTests : GameTest
     [Fact]
     public void Job16_PlaneCrashesOnTheEnvironmentAboveTheSpeedLimit()
     {
-        Play(1);
-        Run("press startEngine", "wait 3", "hit Jet0 Ocean");
+        CrashAtFifty();
         Assert.False(Game.player.activeSelf);
         Assert.False(Shown("GameplayButtons"));
         Assert.Equal(1, Count("Explosion(Clone)"));
@@ -254,8 +253,8 @@ public class JobTests : GameTest
     [Fact]
     public void Job18_EffectsSwitchThemselvesOffAfterTwoRealSeconds()
     {
-        Play(1);
-        Run("press startEngine", "wait 3", "hit Jet0 Ocean", "press pause_game_play", "wait 1.9");
+        CrashAtFifty();
+        Run("press pause_game_play", "wait 1.9");
         Assert.True(Shown("Explosion(Clone)") && Shown("Fire"));
         Run("wait 0.2");
         Assert.False(Find("Explosion(Clone)").activeSelf || Find("Fire").activeSelf);
@@ -293,8 +292,8 @@ public class JobTests : GameTest
     [Fact]
     public void Job21_DamagedPlaneFacesItsDestination()
     {
-        Play(1);
-        Run("press startEngine", "wait 3", "hit Jet0 Ocean", "wait 0.1");
+        CrashAtFifty();
+        Run("wait 0.1");
         Transform wreck = Find("DamagedPlane(Clone)").transform;
         Vector3 toOcean = Find("Ocean").transform.position - wreck.position;
         Vector3 forward = wreck.forward;
