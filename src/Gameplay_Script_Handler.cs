@@ -111,6 +111,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
     private WeaponController weaponController;
     private float startingSpeed;
     private bool boosterPressed = false;
+    private Coroutine pauseRoutine;
 
     public static Gameplay_Script_Handler gsh;
     /// <summary>
@@ -145,8 +146,8 @@ public class Gameplay_Script_Handler : MonoBehaviour
             Time.timeScale = 0.00001f;
             StartCoroutine(loadScreenDisplay());
         }
-        // On level index 9, counter drops by one every 3 real seconds while it is positive.
-        if (selectedLevel_Prefs == 9)
+        // On level index 7, counter drops by one every 3 real seconds while it is positive.
+        if (selectedLevel_Prefs == 7)
         {
             StartCoroutine(LimitMissile());
         }
@@ -520,8 +521,8 @@ public class Gameplay_Script_Handler : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only level index 7 limits shots. The first 4 presses fire and raise counter, and later
-    /// presses start the cooldown instead of firing. Every other level fires weapon 1 on each
+    /// Only level index 7 limits shots. Presses fire and raise counter while it is under 4, and
+    /// later presses start the cooldown instead of firing. Every other level fires weapon 1 on each
     /// press.
     /// </summary>
     public void fireFlakGun()
@@ -657,14 +658,16 @@ public class Gameplay_Script_Handler : MonoBehaviour
 
     public void pause_game_play()
     {
-        StartCoroutine(PauseGameplayAfterDelay());
+        pauseRoutine = StartCoroutine(PauseGameplayAfterDelay());
     }
 
     /// <summary>
-    /// Undoes pause, but time scale returns to 1 only 0.5 real seconds later, through SetTimeScale.
+    /// Undoes pause and cancels the pause still waiting to slow time, but time scale returns to 1
+    /// only 0.5 real seconds later, through SetTimeScale.
     /// </summary>
     public void resume_game_play()
     {
+        StopCoroutine(pauseRoutine);
         if (SoundManager_Script._instance != null)
         {
             SoundManager_Script._instance.buttonClickSound();

@@ -29,6 +29,7 @@ public class TimeScript : MonoBehaviour
 
     void OnEnable()
     {
+        StopAllCoroutines();
         StartCoroutine(TimeCounter());
     }
 
@@ -40,7 +41,7 @@ public class TimeScript : MonoBehaviour
 
     /// <summary>
     /// Runs about once a second by restarting itself at the end instead of looping; each OnEnable
-    /// starts another chain.
+    /// restarts the chain.
     /// </summary>
     IEnumerator TimeCounter()
     {
@@ -78,10 +79,9 @@ public class TimeScript : MonoBehaviour
 
     void Update()
     {
-        // Exact float equality: reached because the counter only ever subtracts whole seconds from
-        // the starting value. Fires once, since Stop and initalized are cleared before the dialog
-        // call.
-        if (TimerVal == 0 && initalized && !Stop)
+        // Fires once the count reaches or passes zero, and only once, since Stop and initalized are
+        // cleared before the dialog call.
+        if (TimerVal <= 0 && initalized && !Stop)
         {
             Stop = true;
             initalized = false;

@@ -174,6 +174,10 @@ public class JobTests : GameTest
         Assert.False(Game.player.GetComponent<Rigidbody>().isKinematic);
         Run("wait 0.6");
         Assert.Equal(1, Time.timeScale);
+
+        Run("press pause_game_play", "wait 0.5", "press resume_game_play", "wait 2");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(1, Printed("Ads: showAd 3"));
     }
 
     [Fact]
@@ -326,6 +330,8 @@ public class JobTests : GameTest
         TimeScript countdown = Find("Countdown3").GetComponent<TimeScript>();
         Text text = Find("TimerText3").GetComponent<Text>();
         countdown.TimerVal = 31;
+        countdown.enabled = false;
+        countdown.enabled = true;
         Run("wait 1");
         Assert.Equal("00:30", text.text);
         Assert.False(text.GetComponent<Animator>().enabled);
@@ -333,7 +339,7 @@ public class JobTests : GameTest
         Assert.Equal("00:29", text.text);
         Assert.Equal(Color.red, text.color);
         Assert.True(text.GetComponent<Animator>().enabled);
-        Run("wait 29");
+        Run("wait 29.1");
         Assert.True(Shown("LevelFail"));
     }
 

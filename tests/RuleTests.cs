@@ -46,7 +46,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void LevelSevenFiresFourFlakShotsThenACooldownFreesOneMore()
+    public void LevelSevenFiresFourFlakShotsThenACooldownWhileTheCountDecays()
     {
         Play(7);
         Button button = Find("MissileButton").GetComponent<Button>();
@@ -57,9 +57,9 @@ public class RuleTests : GameTest
         Assert.False(button.interactable);
         Run("wait 0.2");
         Assert.True(button.interactable);
+        // The count fell by one every 3 s during the cooldown, and the cooldown took one more off.
         Run("press fireFlakGun", "press fireFlakGun");
-        Assert.Equal(5, Count("rocketRound(Clone)"));
-        Assert.False(button.interactable);
+        Assert.Equal(6, Count("rocketRound(Clone)"));
     }
 
     [Fact]

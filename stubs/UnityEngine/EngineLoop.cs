@@ -54,7 +54,7 @@ namespace UnityEngine
         internal static readonly List<Object> doomed = new List<Object>();
         internal static int sceneIndex = -1, pendingScene = -1;
 
-        static readonly List<Coroutine> routines = new List<Coroutine>();
+        internal static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static bool loading;
         static int frame;

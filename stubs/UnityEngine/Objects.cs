@@ -205,6 +205,16 @@ namespace UnityEngine
         {
             return EngineLoop.StartCoroutine(this, routine);
         }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.dead = true;
+        }
+
+        public void StopAllCoroutines()
+        {
+            EngineLoop.routines.ForEach(r => r.dead |= r.owner == this);
+        }
     }
 
     public sealed class Transform : Component
