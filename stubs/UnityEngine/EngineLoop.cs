@@ -217,9 +217,9 @@ namespace UnityEngine
                     Call(b, "Awake");
                 }
                 bool on = active && b.enabled;
-                if (!active)
+                if (!active && b is MonoBehaviour script)
                 {
-                    routines.ForEach(r => r.dead |= r.owner == b);
+                    script.StopAllCoroutines();
                 }
                 if (on != b.isOn)
                 {
