@@ -105,7 +105,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 
     [HideInInspector]
     public float currentTarget = 0, totalHealth = 100, currentHealth = 100;
-    private int counter, totalTargets, timeSince = 80;
+    private int counter, totalTargets, fighterTimeLeft = 80;
 
     [HideInInspector]
     private WeaponController weaponController;
@@ -473,22 +473,19 @@ public class Gameplay_Script_Handler : MonoBehaviour
 
     private IEnumerator TimeFighterVariable()
     {
-        while (timeSince > 0)
+        while (fighterTimeLeft > 0)
         {
             yield return new WaitForSecondsRealtime(1);
-            timeSince--;
-            gameUI.timebarFighter.GetComponentInChildren<Text>().text = timeSince + "";
+            fighterTimeLeft--;
+            gameUI.timebarFighter.GetComponentInChildren<Text>().text = fighterTimeLeft + "";
         }
         level_fail_dailoug();
     }
 
-    /// <summary>
-    /// The parameter should hides the field of the same name. Only the parameter is read here.
-    /// </summary>
-    public void fireMinigun(bool should)
+    public void fireMinigun(bool isPressed)
     {
         weaponController.CurrentWeapon = 0;
-        weaponController.shootAA = should;
+        weaponController.shootAA = isPressed;
     }
     /// <summary>
     /// Cooldown. The bar refills at 0.00125 per frame, 800 frames or about 13 s at 60 fps, then the
@@ -564,9 +561,9 @@ public class Gameplay_Script_Handler : MonoBehaviour
         gameUI.PauseButton.SetActive(true);
     }
 
-    private void objective_text(string temp)
+    private void objective_text(string objective)
     {
-        gameUI.screens.objectiveScreen.GetComponentInChildren<Text>().text = temp;
+        gameUI.screens.objectiveScreen.GetComponentInChildren<Text>().text = objective;
     }
     /// <summary>
     /// Runs when Ok is pressed on the objective screen. A tutorial player spawns 60 up and 280
@@ -868,9 +865,9 @@ public class Gameplay_Script_Handler : MonoBehaviour
         return PlayerPrefs.GetInt("totalCoins_Earned");
     }
 
-    public void setTotalCoins(int temp)
+    public void setTotalCoins(int coins)
     {
-        PlayerPrefs.SetInt("totalCoins_Earned", temp);
+        PlayerPrefs.SetInt("totalCoins_Earned", coins);
     }
 
     /// <summary>
