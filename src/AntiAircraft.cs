@@ -11,6 +11,6 @@ public class AntiAircraft : MonoBehaviour
     {
         // Degrees per second, scaled by input. Vertical input turns Z when isZAxis is set,
         // otherwise X. Horizontal input turns Y only when isHorizontal is set.
-        OriginTransform.Rotate(isZAxis == true ? 0 : -CnControls.CnInputManager.GetAxis("Vertical") * Time.deltaTime * RotationSpeed, isHorizontal == false ? 0 : CnControls.CnInputManager.GetAxis("Horizontal") * Time.deltaTime * RotationSpeed, isHorizontal == false ? (isZAxis == true ? -CnControls.CnInputManager.GetAxis("Vertical") * Time.deltaTime * RotationSpeed : 0) : 0);
+        OriginTransform.Rotate(isZAxis ? 0 : -CnControls.CnInputManager.GetAxis("Vertical") * Time.deltaTime * RotationSpeed, !isHorizontal ? 0 : CnControls.CnInputManager.GetAxis("Horizontal") * Time.deltaTime * RotationSpeed, !isHorizontal ? (isZAxis ? -CnControls.CnInputManager.GetAxis("Vertical") * Time.deltaTime * RotationSpeed : 0) : 0);
     }
 }

@@ -54,7 +54,7 @@ public class BattleShip : MonoBehaviour {
         {
             isOnce = true;
             // Gravity on the new Rigidbody makes the ship fall.
-            Rigidbody rb = gameObject.AddComponent<Rigidbody>();
+            gameObject.AddComponent<Rigidbody>();
             Gameplay_Script_Handler.gsh.currentTarget += 1;
         }
     }

@@ -127,14 +127,14 @@ public class Gameplay_Script_Handler : MonoBehaviour
         {
             SoundManager_Script._instance.playMusic_Sound(SoundManager_Script._instance.gpSound);
             SoundManager_Script._instance.gameObject.GetComponent<AudioListener>().enabled = false;
-            SoundManager_Script._instance.gameObject.transform.GetChild(0).GetComponent<AudioSource>().volume = 0.5f;
+            SoundManager_Script._instance.transform.GetChild(0).GetComponent<AudioSource>().volume = 0.5f;
         }
 
         selectedLevel_Prefs = PlayerPrefs.GetInt("Selected_level", 1);
         unlockedLevel_Prefs = PlayerPrefs.GetInt("unlockLevel", 1);
         PlayerPrefs.SetInt("ChartBoastPart", 1);
         Debug.Log("Hide Banner and Log Screen Event Call Sent");
-        ConsoliGSSUtills.logScreen("User started playing : " + selectedLevel_Prefs + "");
+        ConsoliGSSUtills.logScreen("User started playing : " + selectedLevel_Prefs);
         ConsoliGSSUtills.hideBanner();
         spawnPlane();
         LevelSettings();
@@ -194,7 +194,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         {
             for (int i = 0; i < gameUI.targetCounters.Length; i++)
             {
-                gameUI.targetCounters[i].gameObject.SetActive(false);
+                gameUI.targetCounters[i].SetActive(false);
             }
             gameUI.EnemyHealthBar.SetActive(true);
         }
@@ -202,7 +202,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         {
             for (int i = 0; i < gameUI.targetCounters.Length; i++)
             {
-                gameUI.targetCounters[i].gameObject.SetActive(true);
+                gameUI.targetCounters[i].SetActive(true);
             }
             gameUI.EnemyHealthBar.SetActive(false);
         }
@@ -477,7 +477,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         {
             yield return new WaitForSecondsRealtime(1);
             fighterTimeLeft--;
-            gameUI.timebarFighter.GetComponentInChildren<Text>().text = fighterTimeLeft + "";
+            gameUI.timebarFighter.GetComponentInChildren<Text>().text = fighterTimeLeft.ToString();
         }
         level_fail_dailoug();
     }
@@ -879,7 +879,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         yield return new WaitForSeconds(1.15f);
         for (int i = 0; i <= coinsEarned; i++)
         {
-            gameUI.coinText.gameObject.GetComponent<Text>().text = "" + i + "";
+            gameUI.coinText.text = i.ToString();
             yield return null;
         }
         showAds();

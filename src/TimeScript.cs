@@ -8,7 +8,6 @@ public class TimeScript : MonoBehaviour
 
     private float minutes;
     private float seconds;
-    private float temp;
 
     //variables
     public  Text TimerText;
@@ -56,7 +55,7 @@ public class TimeScript : MonoBehaviour
             minutes = Mathf.Floor(TimerVal / 60);
             seconds = TimerVal % 60;
             if (!Stop)
-                TimerText.text = string.Format("{0:00}:{1:00}", minutes, seconds).ToString();
+                TimerText.text = string.Format("{0:00}:{1:00}", minutes, seconds);
         }
         else
         {

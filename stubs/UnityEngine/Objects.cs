@@ -79,7 +79,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name)
         {
