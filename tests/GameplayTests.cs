@@ -5,11 +5,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of shared/plan.md, numbered as there.
-public class JobTests : GameTest
+// One test for each thing the game does.
+public class GameplayTests : GameTest
 {
     [Fact]
-    public void Job01_StartingALevelSpawnsThePlaneThenShowsLoadingAndObjective()
+    public void StartingALevelSpawnsThePlaneThenShowsLoadingAndObjective()
     {
         Run("level 1 1");
         Assert.Equal("Jet1(Clone)", Game.player.name);
@@ -28,7 +28,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_ObjectiveOkHidesItShowsTheButtonsAndRestoresTime()
+    public void ObjectiveOkHidesItShowsTheButtonsAndRestoresTime()
     {
         Run("level 1", "wait 4.2", "press Ok_dailoug_pressed", "wait 0.1");
         Assert.False(Shown("ObjectiveScreen"));
@@ -39,7 +39,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_StartEngineSwapsTheButtonsTurnsGravityOnAndClimbsTo50()
+    public void StartEngineSwapsTheButtonsTurnsGravityOnAndClimbsTo50()
     {
         Play(1);
         Run("press startEngine");
@@ -53,7 +53,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_SpeedBoosterTriplesSpeedDrainsTheBarAndRefillsOnceEmpty()
+    public void SpeedBoosterTriplesSpeedDrainsTheBarAndRefillsOnceEmpty()
     {
         Play(1);
         FlightSystem flight = Game.player.GetComponent<FlightSystem>();
@@ -76,7 +76,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_MinigunFiresEveryFrameWhileHeld()
+    public void MinigunFiresEveryFrameWhileHeld()
     {
         Play(1);
         Run("press fireMinigun true", "wait 0.5", "press fireMinigun false");
@@ -86,7 +86,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_FlakLaunchesWeaponOneForward()
+    public void FlakLaunchesWeaponOneForward()
     {
         Play(1);
         Run("press fireFlakGun", "wait 0.1");
@@ -96,7 +96,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_HudFollowsTargetsAndHealthAndZeroHealthFails()
+    public void HudFollowsTargetsAndHealthAndZeroHealthFails()
     {
         Play(2);
         Assert.True(Shown("EnemyHealthBar"));
@@ -117,7 +117,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_LevelCompleteUnlocksPaysCoinsCountsThemUpAndShowsOneAd()
+    public void LevelCompleteUnlocksPaysCoinsCountsThemUpAndShowsOneAd()
     {
         PlayerPrefs.SetInt("unlockLevel", 3);
         WinLevelTwo();
@@ -133,7 +133,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_FuelOutFailsTheLevelWithOneAd()
+    public void FuelOutFailsTheLevelWithOneAd()
     {
         Play(1);
         Game.player.GetComponent<FlightSystem>().Fuel = 2;
@@ -147,7 +147,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_FuelDrainsOneUnitASecondAndTheBarFollows()
+    public void FuelDrainsOneUnitASecondAndTheBarFollows()
     {
         Play(1);
         float fuel = Game.player.GetComponent<FlightSystem>().Fuel;
@@ -157,7 +157,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_PauseAndResume()
+    public void PauseAndResume()
     {
         Play(1);
         Run("press pause_game_play");
@@ -181,7 +181,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_RestartReloadsTheLevelAndHomeGoesToTheMenuEachWithTheVideoAd()
+    public void RestartReloadsTheLevelAndHomeGoesToTheMenuEachWithTheVideoAd()
     {
         Play(1);
         Gameplay_Script_Handler before = Game;
@@ -198,7 +198,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_NextLevelLoadsTheFollowingOneAndTheLastGoesHome()
+    public void NextLevelLoadsTheFollowingOneAndTheLastGoesHome()
     {
         Play(1);
         Run("press next_button_pressed", "wait 0.1");
@@ -212,14 +212,14 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_RateUsOpensTheStorePage()
+    public void RateUsOpensTheStorePage()
     {
         Run("press rateUSButton");
         Assert.Equal(1, Printed("Application.OpenURL https://play.google.com/store/apps/details?id=" + Application.identifier));
     }
 
     [Fact]
-    public void Job15_AirbaseSmokesAfterTheThirdSixthAndEighthRocketAndFallsAtTheTenth()
+    public void AirbaseSmokesAfterTheThirdSixthAndEighthRocketAndFallsAtTheTenth()
     {
         Play(1);
         string[] parts = { "Smoke1a", "Smoke1b", "Smoke1c", "Ruins1" };
@@ -237,7 +237,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_PlaneCrashesOnTheEnvironmentAboveTheSpeedLimit()
+    public void PlaneCrashesOnTheEnvironmentAboveTheSpeedLimit()
     {
         CrashAtFifty();
         Assert.False(Game.player.activeSelf);
@@ -247,7 +247,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_AntiAircraftTurretTurnsWithTheJoystick()
+    public void AntiAircraftTurretTurnsWithTheJoystick()
     {
         Play(4);
         Run("axis Horizontal 1", "wait 1");
@@ -255,7 +255,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_EffectsSwitchThemselvesOffAfterTwoRealSeconds()
+    public void EffectsSwitchThemselvesOffAfterTwoRealSeconds()
     {
         CrashAtFifty();
         Run("press pause_game_play", "wait 1.9");
@@ -265,7 +265,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_BattleshipsMoveShowHealthSinkAndCount()
+    public void BattleshipsMoveShowHealthSinkAndCount()
     {
         Play(2);
         Transform ship = Find("Ship2a").transform;
@@ -282,7 +282,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_CheckpointArrowsCycleTheirTextures()
+    public void CheckpointArrowsCycleTheirTextures()
     {
         Play(0);
         Material arrows = Find("Arrow0a").GetComponent<MeshRenderer>().material;
@@ -294,7 +294,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job21_DamagedPlaneFacesItsDestination()
+    public void DamagedPlaneFacesItsDestination()
     {
         CrashAtFifty();
         Run("wait 0.1");
@@ -305,7 +305,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job22_EnablerSwitchesEnemyPlanesOn()
+    public void EnablerSwitchesEnemyPlanesOn()
     {
         Play(4);
         Assert.False(Shown("EnemyPlane4a"));
@@ -314,7 +314,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job23_ArrowKeysSpinTheWheelAndSetItsClampedMotionBlur()
+    public void ArrowKeysSpinTheWheelAndSetItsClampedMotionBlur()
     {
         Run("key UpArrow down", "wait 2");
         Assert.Equal(-48, Find("Wheel").GetComponent<Rigidbody>().angularVelocity.x, 1);
@@ -324,7 +324,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job24_CountdownTurnsRedUnderThirtyAndFailsAtZero()
+    public void CountdownTurnsRedUnderThirtyAndFailsAtZero()
     {
         Play(3);
         TimeScript countdown = Find("Countdown3").GetComponent<TimeScript>();
@@ -344,7 +344,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job25_MaterialFactoryMakesOneNamedMaterialPerShaderAndDisposesThem()
+    public void MaterialFactoryMakesOneNamedMaterialPerShaderAndDisposesThem()
     {
         Shader.available.Add("Hidden/Post FX/Bloom");
         MaterialFactory factory = new MaterialFactory();
@@ -361,7 +361,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job26_SoundPlaysMusicClicksPausesResumesAndEndsTheLevel()
+    public void SoundPlaysMusicClicksPausesResumesAndEndsTheLevel()
     {
         AudioSource music = Find("Music").GetComponent<AudioSource>();
         AudioSource effects = Find("SoundManager").GetComponent<AudioSource>();
